@@ -174,11 +174,11 @@ public class ConnectCheck : MonoBehaviour {
                     float temp=Tools.GetDot(Data.blockGroup, "up");
                     if (temp<0)
                     {
-                        tempLine.transform.Find("line").GetComponent<LineManager>().UpDiection();      
+                        tempLine.transform.Find("line").GetComponent<LineManager>().DownDiection();
                     }
                     if (temp>0)
                     {
-                        tempLine.transform.Find("line").GetComponent<LineManager>().DownDiection();        
+                        tempLine.transform.Find("line").GetComponent<LineManager>().UpDiection();
                     }
                     break;
             }
@@ -234,7 +234,7 @@ public class ConnectCheck : MonoBehaviour {
                     return false;
                 }
             }
-            if (Data.blockGroup[Data.blockGroup.Count - 1].tag == "Red" || Data.blockGroup[Data.blockGroup.Count - 1].tag == "RedInter")
+            if (Data.blockGroup[Data.blockGroup.Count - 1].tag == "Red" || Data.blockGroup[Data.blockGroup.Count - 1].tag == "RedStart" || Data.blockGroup[Data.blockGroup.Count - 1].tag == "RedInter")
             {
                 if (hit.tag == "Red" )
                 {
@@ -256,7 +256,7 @@ public class ConnectCheck : MonoBehaviour {
                     return false;
                 }
             }
-            if (Data.blockGroup[Data.blockGroup.Count - 1].tag == "Yellow" || Data.blockGroup[Data.blockGroup.Count - 1].tag == "YellowInter")
+            if (Data.blockGroup[Data.blockGroup.Count - 1].tag == "Yellow" || Data.blockGroup[Data.blockGroup.Count - 1].tag == "YellowStart" || Data.blockGroup[Data.blockGroup.Count - 1].tag == "YellowInter")
             {
                 if (hit.tag == "Yellow")
                 {
@@ -333,7 +333,7 @@ public class ConnectCheck : MonoBehaviour {
             // colour it pushed in InstLine, so later lines use the colour from before it.
             if (Data.blockGroup[Data.blockGroup.Count - 1].tag == "BlueInter" || Data.blockGroup[Data.blockGroup.Count - 1].tag == "YellowInter" || Data.blockGroup[Data.blockGroup.Count - 1].tag == "RedInter")
             {
-                lineColors.Remove(lineColors[lineColors.Count - 1]);
+                lineColors.RemoveAt(lineColors.Count - 1);
                 
             }
 

@@ -98,9 +98,8 @@ public class Tools : MonoBehaviour
     }
     public static float GetDotToHit(List<Transform> group, Transform hit, string str)
     {
-        // Requires two transforms although only the last one is read, so a single transform
-        // returns 0.
-        if (group.Count >= 2)
+        // Needs only the last transform, as GetAngleToHit.
+        if (group.Count >= 1)
         {
             float dot = 0.0f;
             switch (str)
