@@ -93,8 +93,9 @@ public class AroundBlock : BaseBlock
     /// </summary>
     public void BackClear()
     {
-        // Runs after the path shrinks. A tile reappears only when none of its neighbours are still
-        // connected, not when the first one is released.
+        // Runs while the block being removed is still the path end, so that block is not counted.
+        // A tile reappears only when none of its neighbours are still connected, not when the
+        // first one is released.
         if (Data.blockGroup.Count >= 1)
         {
             for (int i = 0; i < Data.aroundNum.Count; i++)
@@ -104,7 +105,7 @@ public class AroundBlock : BaseBlock
                 {
                     for (int h = 0; h < Data.aroundNum[i].GetComponent<AroundBlock>().aroundBlock.Count; h++)
                     {
-                        if (!Data.aroundNum[i].GetComponent<AroundBlock>().aroundBlock[h].GetComponent<BaseBlock>().isConnected)
+                        if (Data.aroundNum[i].GetComponent<AroundBlock>().aroundBlock[h].GetComponent<BaseBlock>().isConnected && Data.aroundNum[i].GetComponent<AroundBlock>().aroundBlock[h] != Data.blockGroup[Data.blockGroup.Count - 1])
                             x++;
                     }
                     if (x == 0)

@@ -44,12 +44,13 @@ public class BiggerBlock : BaseBlock
     /// 连线清除
     /// </summary>
     public void BackClear() {
-        // Undoes only the DisConnectable flag. The "scale" children hidden in ConnectChect are not
-        // re-enabled here.
+        // Undoes the DisConnectable flag and shows again the "scale" children hidden in
+        // ConnectChect.
         if (Data.blockGroup.Count >= 1 && Data.blockGroup[Data.blockGroup.Count - 1].GetComponent<BaseBlock>().effect == "Bigger")
         {
             for (int i = 0; i < colliderGroup.Count; i++)
             {
+                colliderGroup[i].Find("scale").gameObject.SetActive(true);
                 colliderGroup[i].GetComponent<BaseBlock>().DisConnectable = false;
             }
         }

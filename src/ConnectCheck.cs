@@ -214,7 +214,7 @@ public class ConnectCheck : MonoBehaviour {
         // passes.
         if (Data.blockGroup.Count>=1)
         {
-            if (Data.blockGroup[Data.blockGroup.Count-1].tag=="Blue" || Data.blockGroup[Data.blockGroup.Count - 1].tag == "BlueStart")
+            if (Data.blockGroup[Data.blockGroup.Count-1].tag=="Blue" || Data.blockGroup[Data.blockGroup.Count - 1].tag == "BlueStart" || Data.blockGroup[Data.blockGroup.Count - 1].tag == "BlueInter")
             {
                 if (hit.tag=="Blue")
                 {

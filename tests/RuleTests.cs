@@ -81,7 +81,9 @@ public class RuleTests : IDisposable
         Assert.False(check.ColorChect(c.transform));
         Assert.True(check.ColorChect(d.transform));
         Assert.Equal("Red", check.currentColor);
+        b.gameObject.tag = "BlueInter";
         Path(a, b);
+        Assert.False(check.ColorChect(c.transform));
         Assert.True(check.IsBack(a.transform));
         Assert.False(check.IsConnected(a.transform));
         Path(a, b, c, d);

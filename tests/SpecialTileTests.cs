@@ -146,7 +146,11 @@ public class SpecialTileTests
         Touch.Drag("C");
         Engine.Run(0.3f);
         Assert.Equal(Vector3.zero, Scale("R"));
+        // A and B are still on the path, so R stays hidden until the lift releases them all.
         Touch.Drag("B");
+        Engine.Run(0.3f);
+        Assert.Equal(Vector3.zero, Scale("R"));
+        Touch.Lift();
         Engine.Run(0.3f);
         Assert.Equal(Vector3.one, Scale("R"));
     }
@@ -179,6 +183,7 @@ public class SpecialTileTests
         Assert.Equal(Vector3.zero, Scale("G1", "scale"));
 
         Touch.Drag("A");
+        Assert.Equal(Engine.Find("G2").transform.Find("scale").gameObject, Engine.Find("scale"));
         Assert.False(Engine.Find("G2").GetComponent<BaseBlock>().DisConnectable);
         Assert.False(Engine.Find("G1").GetComponent<BaseBlock>().DisConnectable);
     }
