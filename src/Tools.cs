@@ -8,8 +8,7 @@ public class Tools : MonoBehaviour
     /// </summary>
     public static float GetDis(Transform a,Transform  b)
     {
-        float dis = Vector3.Distance(a.transform.localPosition, b.transform.localPosition);
-        return dis;
+        return Vector3.Distance(a.localPosition, b.localPosition);
     }
     /// <summary>
     /// 为物体添加一个父节点
