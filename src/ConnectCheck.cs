@@ -624,12 +624,11 @@ public class ConnectCheck : MonoBehaviour {
     }
     public void WinAnim()
     {
-        float first = 0;
-        // first is passed by value, so every line gets its own tween counter starting at 0.
+        // Each line gets its own tween counter, starting at 0.
         for (int j = 0; j < Data.lineGroup.Count; j++)
         {
             Color current = Data.lineGroup[j].transform.Find("line").GetComponent<UISprite>().color;
-            StartCoroutine(ChangeLineColor(first, current, Data.lineGroup[j].transform.Find("line").GetComponent<LineManager>()));
+            StartCoroutine(ChangeLineColor(0, current, Data.lineGroup[j].transform.Find("line").GetComponent<LineManager>()));
         }
     }
     private IEnumerator ChangeLineColor(float value,Color current,LineManager line)
@@ -637,7 +636,7 @@ public class ConnectCheck : MonoBehaviour {
         yield return new WaitForSeconds(0.1f);
         // The value runs from 0 to 2 over 1.5 s, but Color.Lerp clamps it to 1, so each line is
         // fully white after 0.75 s and stays white.
-        var tween = DOTween.To(() => value, x => value = x, 2, 1.5f).
+        DOTween.To(() => value, x => value = x, 2, 1.5f).
         OnUpdate(() =>
         {
             // CutScenes.FadeOut sets this, so these tweens stop writing colours once the fade-out
@@ -653,7 +652,7 @@ public class ConnectCheck : MonoBehaviour {
     {
         for (int j = 0; j < Data.lineGroup.Count; j++)
         {
-            StartCoroutine(ChangeColor(1, 0, Data.lineGroup[j].transform.Find("line").GetComponent<LineManager>()));
+            StartCoroutine(ChangeColor(start, 0, Data.lineGroup[j].transform.Find("line").GetComponent<LineManager>()));
         }
     }
     private IEnumerator ChangeColor(float start,float finish, LineManager line)
@@ -661,7 +660,7 @@ public class ConnectCheck : MonoBehaviour {
         yield return new WaitForSeconds(0.1f);
         // Brightness runs from 1 to 0 over 0.5 s after a 0.1 s delay, turning each line from white
         // to black.
-        var tween = DOTween.To(() => start, x => start = x, 0, 0.5f).
+        DOTween.To(() => start, x => start = x, finish, 0.5f).
         OnUpdate(() =>
         {
             line.GetComponent<UISprite>().color = new Color(start, start, start, 1);
